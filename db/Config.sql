@@ -1,0 +1,9 @@
+CREATE TABLE station (TotalPump INT, Version NVARCHAR(20));
+CREATE TABLE Price (PumpId INT, ProductCode NVARCHAR(10), NewPrice INT, EffectTime DATETIME, StatusCode INT);
+CREATE TABLE flag (HaveChangeParameter INT);
+INSERT INTO station VALUES (4, '1.0');
+INSERT INTO Price VALUES (1, 'A95', 25000, NULL, 0);
+INSERT INTO Price VALUES (2, 'A95', 25000, NULL, 0);
+INSERT INTO Price VALUES (3, 'A92', 24000, NULL, 0);
+INSERT INTO Price VALUES (4, 'DO', 20000, NULL, 0);
+INSERT INTO flag VALUES (0);
