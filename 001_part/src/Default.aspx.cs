@@ -426,9 +426,8 @@ public partial class _Default : System.Web.UI.Page
                                         "database=StationService; " +
                                         "connection timeout=30");
             MyConnection.Open();
-            // strBechon1 is set only when DropDownList3 raises its change event in this same
-            // postback. Change events run before the button click, so otherwise it is null here
-            // and all tanks are listed. A value of 0 also means all tanks.
+            // The tank shown in DropDownList3. A value of 0 means all tanks.
+            strBechon1 = DropDownList3.SelectedItem.Value.ToString();
             if (strBechon1 == null || Convert.ToInt32(strBechon1) == 0)
             {
                 myCommand = new SqlCommand("select Time,TankNo,WaterLevel,TotalLevel,WaterVolume,TotalVolume,Temperature,TankEmpty, Type from TankLog Where time between @start and @finish Order by Time DESC", MyConnection);
@@ -498,8 +497,9 @@ public partial class _Default : System.Web.UI.Page
                                         "database=StationService; " +
                                         "connection timeout=30");
             MyConnection.Open();
-            // Same rule as the tank filter: a null value or 0 lists all pumps. Convert.ToInt32
-            // throws on a value that is not a number.
+            // Same rule as the tank filter: 0 lists all pumps. Convert.ToInt32 throws on a value
+            // that is not a number.
+            strVoichon2 = DropDownList4.SelectedItem.Value.ToString();
             if (strVoichon2 == null || Convert.ToInt32(strVoichon2) == 0)
             {
                 myCommand = new SqlCommand("select * from TotalLog Where time between @start and @finish Order by Time DESC", MyConnection);
@@ -583,9 +583,9 @@ public partial class _Default : System.Web.UI.Page
                                         "database=StationService; " +
                                         "connection timeout=30");
             MyConnection.Open();
-            // Only a null value lists every pump. Unlike the tank and totalizer views, a value of
-            // "0" here filters on PumpId = 0.
-            if (strVoichon3 == null)
+            // As in the tank and totalizer views, 0 lists every pump.
+            strVoichon3 = DropDownList5.SelectedItem.Value.ToString();
+            if (strVoichon3 == null || Convert.ToInt32(strVoichon3) == 0)
             {
                 myCommand = new SqlCommand("select * from PosLog Where time between @start and @finish Order by Time DESC", MyConnection);
                 myCommand.Parameters.AddWithValue("@start", text + " 00:00:00");

@@ -148,7 +148,7 @@ public class SiteTests
     }
 
     [Fact]
-    public async Task J6_tank_log_of_a_day_all_tanks_or_one()
+    public async Task J6_tank_log_of_a_day_all_tanks_or_the_one_shown_on_every_list()
     {
         Db.Run(Service, "DELETE FROM TankLog");
         Db.Insert(Service, "TankLog", Day + " 08:00:00", 1, 1, 100, 10, 1000, 25, 0, "A95");
@@ -160,6 +160,8 @@ public class SiteTests
         Assert.Equal(new[] { Day + " 09:00:00|2|2|120|20|1200|26|0|DO", Day + " 08:00:00|1|1|100|10|1000|25|0|A95" }, page.Rows("GridView5"));
 
         page.Set("DropDownList3", "2");
+        await page.Click("Button13");
+        Assert.Equal(new[] { "2" }, Column(page, "GridView5", 1));
         await page.Click("Button13");
         Assert.Equal(new[] { "2" }, Column(page, "GridView5", 1));
     }
@@ -182,7 +184,7 @@ public class SiteTests
     }
 
     [Fact]
-    public async Task J8_pos_log_of_a_day_one_pump()
+    public async Task J8_pos_log_of_a_day_one_pump_or_all_on_0()
     {
         Db.Run(Service, "DELETE FROM PosLog");
         Db.Insert(Service, "PosLog", Day + " 08:00:00", 1, "paid");
@@ -193,6 +195,10 @@ public class SiteTests
         page.Set("DropDownList5", "2");
         await page.Click("Button18");
         Assert.Equal(new[] { Day + " 09:00:00|2|card" }, page.Rows("GridView7"));
+
+        page.Set("DropDownList5", "0");
+        await page.Click("Button18");
+        Assert.Equal(new[] { "2", "1" }, Column(page, "GridView7", 1));
     }
 
     [Fact]
