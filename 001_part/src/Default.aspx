@@ -16,7 +16,7 @@
     <asp:Button ID="Button10" runat="server" Text="Số tổng" OnClick="Button10_Click" />
     <asp:Button ID="Button16" runat="server" Text="POS" OnClick="Button16_Click" />
     <asp:Button ID="Button20" runat="server" Text="Đối chiếu" OnClick="Button20_Click" />
-    <asp:Button ID="Button24" runat="server" Text="Nhiệt độ TB" OnClick="Button24_Click" />
+    <asp:Button ID="Button24" runat="server" Text="Nhiệt độ TB" OnClick="Button24_Click" /><br />
     <asp:MultiView ID="MultiView1" runat="server">
         <asp:View ID="View1" runat="server">
             Ngày <asp:TextBox ID="TextBox1" runat="server" />
