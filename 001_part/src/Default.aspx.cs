@@ -547,8 +547,8 @@ public partial class _Default : System.Web.UI.Page
         Calendar4.Visible = false;
     }
     /// <summary>
-    /// This does the same as DropDownList4_SelectedIndexChanged. Whichever handler the markup wires
-    /// up sets the pump filter for the totalizer view.
+    /// This does the same as DropDownList4_SelectedIndexChanged. Button15_Click1 reads the pump
+    /// filter from DropDownList4 itself, whichever handler the markup wires up.
     /// </summary>
     protected void DropDownList4_SelectedIndexChanged1(object sender, EventArgs e)
     {
