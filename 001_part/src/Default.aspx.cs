@@ -199,11 +199,11 @@ public partial class _Default : System.Web.UI.Page
         string startstr = text + " " + TextBox9.Text;
         string finishstr = text + " " + TextBox10.Text;
 
-        DateTime start = Convert.ToDateTime(startstr);
-        DateTime finish = Convert.ToDateTime(finishstr);
-
         try
         {
+            DateTime start = Convert.ToDateTime(startstr);
+            DateTime finish = Convert.ToDateTime(finishstr);
+
             Calendar2.Visible = false;
             SqlConnection MyConnection;
             SqlDataReader myReader = null;
@@ -268,7 +268,7 @@ public partial class _Default : System.Web.UI.Page
         try
         {
             // Both the price change and the communication stop are gated on this one text box.
-            if (TextBox5.Text == "qlch")
+            if (TextBox5.Text == ReadConfig.outAdminPwd)
             {
                 value = TextBox3.Text;
                 // The effective time must match the configured format exactly. With
@@ -632,7 +632,7 @@ public partial class _Default : System.Web.UI.Page
     {
         try
         {
-            if (TextBox5.Text == "qlch")
+            if (TextBox5.Text == ReadConfig.outAdminPwd)
             {
                 SqlConnection MyConnection;
                 SqlDataReader myReader = null;
@@ -684,15 +684,15 @@ public partial class _Default : System.Web.UI.Page
         strVoichon2 = TextBox18.Text;
         start = TextBox11.Text + " " + TextBox12.Text;
         finish = TextBox11.Text + " " + TextBox13.Text;
-        // A pump number of 0 means no pump was chosen, so the handler stops before any query runs.
-        if (strVoichon2 == null || Convert.ToInt32(strVoichon2) == 0)
-        {
-            Label2.Text = "Chua chon voi";
-            return;
-        }
-
         try
         {
+            // A pump number of 0 means no pump was chosen, so the handler stops before any query runs.
+            if (strVoichon2 == null || Convert.ToInt32(strVoichon2) == 0)
+            {
+                Label2.Text = "Chua chon voi";
+                return;
+            }
+
             Calendar6.Visible = false;
             SqlConnection MyConnection;
             SqlDataReader myReader = null;

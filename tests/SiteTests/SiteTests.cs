@@ -98,6 +98,10 @@ public class SiteTests
         page.Set("CheckBox2", "on");
         await page.Click("Button7");
         Assert.Equal(new[] { "2" }, Column(page, "GridView3", 5));
+
+        page.Set("TextBox9", "6h");
+        await page.Click("Button7");
+        Assert.Contains("DateTimeParse", page.Label);
     }
 
     [Fact]
@@ -226,6 +230,10 @@ public class SiteTests
         page.Set("TextBox18", "0");
         await page.Click("Button22");
         Assert.Equal("Chua chon voi", page.Label);
+
+        page.Set("TextBox18", "");
+        await page.Click("Button22");
+        Assert.Contains("Input string was not in a correct format", page.Label);
     }
 
     [Fact]

@@ -9,7 +9,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Data.SqlClient;
 
 /// <summary>
-/// Each instance opens the settings file when constructed and keeps the reader open afterwards.
+/// Each instance reads the settings file when constructed and closes it afterwards.
 /// </summary>
 public class class1
 {   
@@ -19,6 +19,7 @@ public class class1
     private string pwd;
     private string strTotalPump;
     private string strTimeFormat;
+    private string strAdminPwd;
     private string strAgasversion;
 	public class1()
 	{
@@ -42,6 +43,8 @@ public class class1
                             this.pwd = reader.GetAttribute(1);
                             this.uid = reader.GetAttribute(2);
                             this.strTimeFormat = reader.GetAttribute(3);
+                            // The password that the price change and the communication stop ask for.
+                            this.strAdminPwd = reader.GetAttribute(4);
                         }
 
 
@@ -58,6 +61,10 @@ public class class1
         {
 
         }
+        finally
+        {
+            reader.Close();
+        }
 
 	}
 
@@ -73,6 +80,13 @@ public class class1
 			get
 		{
 			return  this.Srvname;
+		}
+	}
+	public string outAdminPwd
+	{
+		get
+		{
+			return  this.strAdminPwd;
 		}
 	}
 	public string  outPwd
