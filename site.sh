@@ -76,7 +76,7 @@ EOF
     echo $! >"$run/sqlserver.pid"
 
     cp init.xml "$run/site/C:\\init.xml"
-    (cd "$run/site" && exec fastcgi-mono-server4 /applications=/:"$top/001_part/src" /socket=tcp:127.0.0.1:9000 >"$run/fastcgi.log" 2>&1) &
+    (cd "$run/site" && exec fastcgi-mono-server4 /applications=/:"$top/src" /socket=tcp:127.0.0.1:9000 >"$run/fastcgi.log" 2>&1) &
     echo $! >"$run/fastcgi.pid"
     cat >"$run/nginx.conf" <<EOF
 pid $run/nginx.pid;
@@ -86,7 +86,7 @@ http {
     access_log off;
     server {
         listen 127.0.0.1:8080;
-        root $top/001_part/src;
+        root $top/src;
         location / {
             include /etc/nginx/fastcgi_params;
             fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
