@@ -15,7 +15,7 @@ public partial class _Default : System.Web.UI.Page
     /// Web Forms builds a new page object for each request, so every field below starts at its
     /// default value on each postback and keeps nothing from an earlier request.
     /// </summary>
-    class1 ReadConfig = new class1();
+    ConfigReader ReadConfig = new ConfigReader();
     string strVoichon1;
     string strVoichon2;
     string strBechon1;

@@ -11,7 +11,7 @@ using System.Data.SqlClient;
 /// <summary>
 /// Each instance reads the settings file when constructed and closes it afterwards.
 /// </summary>
-public class class1
+public class ConfigReader
 {   
     System.Xml.XmlTextReader reader = new System.Xml.XmlTextReader("C:\\init.xml");
     private string Srvname;
@@ -21,7 +21,7 @@ public class class1
     private string strTimeFormat;
     private string strAdminPwd;
     private string strAgasversion;
-	public class1()
+	public ConfigReader()
 	{
         try
         {
