@@ -192,12 +192,12 @@ public partial class _Default : System.Web.UI.Page
     }
     protected void Button7_Click(object sender, EventArgs e)
     {
-        string text = TextBox4.Text;
+        string date = TextBox4.Text;
 
         // Joins the date with the start and end times the user typed, for example "2020/05/01" and
         // "06:00" give "2020/05/01 06:00".
-        string startstr = text + " " + TextBox9.Text;
-        string finishstr = text + " " + TextBox10.Text;
+        string startstr = date + " " + TextBox9.Text;
+        string finishstr = date + " " + TextBox10.Text;
 
         try
         {
@@ -411,7 +411,7 @@ public partial class _Default : System.Web.UI.Page
 
     protected void Button13_Click1(object sender, EventArgs e)
     {
-        string text = TextBox6.Text;
+        string date = TextBox6.Text;
         try
         {
             Calendar3.Visible = false;
@@ -431,8 +431,8 @@ public partial class _Default : System.Web.UI.Page
             if (strBechon1 == null || Convert.ToInt32(strBechon1) == 0)
             {
                 myCommand = new SqlCommand("select Time,TankNo,WaterLevel,TotalLevel,WaterVolume,TotalVolume,Temperature,TankEmpty, Type from TankLog Where time between @start and @finish Order by Time DESC", MyConnection);
-                myCommand.Parameters.AddWithValue("@start", text + " 00:00:00");
-                myCommand.Parameters.AddWithValue("@finish", text + " 23:59:59");
+                myCommand.Parameters.AddWithValue("@start", date + " 00:00:00");
+                myCommand.Parameters.AddWithValue("@finish", date + " 23:59:59");
                 myReader = myCommand.ExecuteReader();
                 GridView5.DataSource = myReader;
                 GridView5.DataBind();
@@ -446,8 +446,8 @@ public partial class _Default : System.Web.UI.Page
             {
                 myCommand1 = new SqlCommand("select Time,TankNo,WaterLevel,TotalLevel,WaterVolume,TotalVolume,Temperature,TankEmpty, Type from TankLog Where TankNo = @tankNo and time between @start and @finish Order by Time DESC", MyConnection);
                 myCommand1.Parameters.AddWithValue("@tankNo", strBechon1);
-                myCommand1.Parameters.AddWithValue("@start", text + " 00:00:00");
-                myCommand1.Parameters.AddWithValue("@finish", text + " 23:59:59");
+                myCommand1.Parameters.AddWithValue("@start", date + " 00:00:00");
+                myCommand1.Parameters.AddWithValue("@finish", date + " 23:59:59");
                 myReader = myCommand1.ExecuteReader();
                 GridView5.DataSource = myReader;
                 GridView5.DataBind();
@@ -482,7 +482,7 @@ public partial class _Default : System.Web.UI.Page
     }
     protected void Button15_Click1(object sender, EventArgs e)
     {
-        string text = TextBox7.Text;
+        string date = TextBox7.Text;
         try
         {
             Calendar4.Visible = false;
@@ -503,8 +503,8 @@ public partial class _Default : System.Web.UI.Page
             if (strVoichon2 == null || Convert.ToInt32(strVoichon2) == 0)
             {
                 myCommand = new SqlCommand("select * from TotalLog Where time between @start and @finish Order by Time DESC", MyConnection);
-                myCommand.Parameters.AddWithValue("@start", text + " 00:00:00");
-                myCommand.Parameters.AddWithValue("@finish", text + " 23:59:59");
+                myCommand.Parameters.AddWithValue("@start", date + " 00:00:00");
+                myCommand.Parameters.AddWithValue("@finish", date + " 23:59:59");
                 myReader = myCommand.ExecuteReader();
                 GridView6.DataSource = myReader;
                 GridView6.DataBind();
@@ -518,8 +518,8 @@ public partial class _Default : System.Web.UI.Page
             {
                 myCommand1 = new SqlCommand("select * from TotalLog Where PumpNo = @pumpNo and time between @start and @finish Order by Time DESC", MyConnection);
                 myCommand1.Parameters.AddWithValue("@pumpNo", strVoichon2);
-                myCommand1.Parameters.AddWithValue("@start", text + " 00:00:00");
-                myCommand1.Parameters.AddWithValue("@finish", text + " 23:59:59");
+                myCommand1.Parameters.AddWithValue("@start", date + " 00:00:00");
+                myCommand1.Parameters.AddWithValue("@finish", date + " 23:59:59");
                 myReader = myCommand1.ExecuteReader();
                 GridView6.DataSource = myReader;
                 GridView6.DataBind();
@@ -568,7 +568,7 @@ public partial class _Default : System.Web.UI.Page
     }
     protected void Button18_Click(object sender, EventArgs e)
     {
-        string text = TextBox8.Text;
+        string date = TextBox8.Text;
         try
         {
             Calendar5.Visible = false;
@@ -588,8 +588,8 @@ public partial class _Default : System.Web.UI.Page
             if (strVoichon3 == null || Convert.ToInt32(strVoichon3) == 0)
             {
                 myCommand = new SqlCommand("select * from PosLog Where time between @start and @finish Order by Time DESC", MyConnection);
-                myCommand.Parameters.AddWithValue("@start", text + " 00:00:00");
-                myCommand.Parameters.AddWithValue("@finish", text + " 23:59:59");
+                myCommand.Parameters.AddWithValue("@start", date + " 00:00:00");
+                myCommand.Parameters.AddWithValue("@finish", date + " 23:59:59");
                 myReader = myCommand.ExecuteReader();
                 GridView7.DataSource = myReader;
                 GridView7.DataBind();
@@ -603,8 +603,8 @@ public partial class _Default : System.Web.UI.Page
             {
                 myCommand1 = new SqlCommand("select * from PosLog Where PumpId = @pumpId and time between @start and @finish Order by Time DESC", MyConnection);
                 myCommand1.Parameters.AddWithValue("@pumpId", strVoichon3);
-                myCommand1.Parameters.AddWithValue("@start", text + " 00:00:00");
-                myCommand1.Parameters.AddWithValue("@finish", text + " 23:59:59");
+                myCommand1.Parameters.AddWithValue("@start", date + " 00:00:00");
+                myCommand1.Parameters.AddWithValue("@finish", date + " 23:59:59");
                 myReader = myCommand1.ExecuteReader();
                 GridView7.DataSource = myReader;
                 GridView7.DataBind();

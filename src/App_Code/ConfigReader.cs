@@ -31,8 +31,7 @@ public class ConfigReader
             // setting stays null and later lookups fail the same way.
             while (reader.Read())
             {
-                string strTMP = reader.Name;
-                switch (strTMP)
+                switch (reader.Name)
                 {
                     case "DataInfo":
                         if (reader.NodeType == System.Xml.XmlNodeType.Element)
